@@ -148,7 +148,7 @@ public static class Program {
 	/// Presses the left button at the screen's centre, moves it by dx, dy over five frames and
 	/// releases it.
 	/// </summary>
-	static void Drag(float dx, float dy)
+	public static void Drag(float dx, float dy)
 	{
 		var start = new Vector3(Screen.width / 2, Screen.height / 2, 0);
 		Input.mousePosition = start;
