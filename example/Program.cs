@@ -113,6 +113,10 @@ public static class Program {
 		case "show":
 			Show();
 			break;
+		case "info":
+			Console.WriteLine("Languages: " + string.Join(", ", ProjectInfo.AvailableLanguages));
+			foreach (var build in ProjectInfo.Builds) Console.WriteLine(build.ToString());
+			break;
 		default:
 			Console.WriteLine("unknown command: " + string.Join(" ", words));
 			break;

@@ -71,7 +71,7 @@ namespace SimpleJSON {
 		public override string ToString()
 		{
 			if (scalar != null) return quoted ? Quote(scalar) : scalar;
-			return "{" + string.Join(", ", keys.Select((key, i) => Quote(key) + ":" + items[i])) + "}";
+			return "{" + string.Join(", ", keys.Select((key, i) => Quote(key) + ":" + items[i].ToString())) + "}";
 		}
 	}
 

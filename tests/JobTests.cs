@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using SimpleJSON;
 using UnityEngine;
 using Xunit;
 
@@ -302,6 +304,22 @@ public class JobTests {
 		var scene = Play(3);
 		scene.OnTakeBack();
 		Assert.True(scene.TakeBackFlag);
+	}
+
+	[Fact]
+	public void ProjectInfoReadsTheFilesAndRewritesTheOrientation()
+	{
+		string shipped = Application.streamingAssetsPath;
+		string folder = Directory.CreateTempSubdirectory().FullName;
+		foreach (string file in Directory.GetFiles(shipped)) File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+		Application.streamingAssetsPath = folder;
+		Screen.width = 720;
+		Screen.height = 1280;
+		Assert.Equal(new[] { SystemLanguage.English, SystemLanguage.Russian, SystemLanguage.German }, ProjectInfo.AvailableLanguages);
+		Assert.Equal(2, ProjectInfo.Builds.Length);
+		Assert.Equal("com.example.chess.ios\nios_paid\nios\nLanguages:\n\tEnglish\n\tFrench\npaid\nTrue", ProjectInfo.Builds[1].ToString());
+		Assert.Equal(File.ReadAllText(Path.Combine(shipped, "am_project.txt")).Replace("landscape", "portrait"), File.ReadAllText(Path.Combine(folder, "am_project.txt")));
+		Assert.Throws<KeyNotFoundException>(() => new ProjectInfo.Build("", "", "", JSON.Parse("[\"XX\"]").AsArray, "", false));
 	}
 
 	[Fact]
