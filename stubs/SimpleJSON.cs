@@ -63,7 +63,7 @@ namespace SimpleJSON {
 			}
 		}
 
-		protected static string Quote(string text)
+		private static string Quote(string text)
 		{
 			return "\"" + JsonEncodedText.Encode(text, JavaScriptEncoder.UnsafeRelaxedJsonEscaping) + "\"";
 		}
