@@ -48,7 +48,7 @@ public class ForCamera : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		sense = 0.45f -0.0003f*Screen.width;
+		sense = Mathf.Max(0.45f -0.0003f*Screen.width, 0.05f);
 	}
 	
 	// Update is called once per frame
@@ -69,12 +69,13 @@ public class ForCamera : MonoBehaviour {
 				}
 	
 
-				if (Input.GetTouch(0).phase == TouchPhase.Ended)
+				if (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled)
 				{
 					isMouseDown = false;
 				}
 
 			}
+			else isMouseDown = false;
 			#else
 			//For PC
 			//Simply use of mouse

@@ -18,7 +18,7 @@ public static class ProjectInfo {
 		private string payment;
 		private bool unlock;
 
-		public Build(string bun, string inID, string plat, JSONArray languages, string paym, bool unl)
+		public Build(string bun, string inID, string plat, JSONArray languages, string paym, bool unl) : this()
 		{
 			bundle = bun;
 			innerID = inID;
@@ -140,8 +140,8 @@ public static class ProjectInfo {
 		}
 
 		// The orientation is added to the parsed project data and saved at the end, so
-		// am_project.txt is rewritten on every initialization.
-		N["project_info"]["orientation"] =	(Screen.orientation == ScreenOrientation.Landscape) ? "landscape" :"portrait" ;
+		// am_project.txt is rewritten on every initialization where its folder is writable.
+		N["project_info"]["orientation"] =	(Screen.orientation == ScreenOrientation.Landscape || Screen.orientation == ScreenOrientation.LandscapeRight) ? "landscape" :"portrait" ;
 
 		jsonString = File.ReadAllText(Application.streamingAssetsPath + "/am_builds.txt");
 		var buildsJson = JSON.Parse(jsonString);
@@ -161,6 +161,8 @@ public static class ProjectInfo {
 				);
 		}
 		
-		WriteJSONToFile(Application.streamingAssetsPath + "/am_project.txt",N);
+		try {WriteJSONToFile(Application.streamingAssetsPath + "/am_project.txt",N);}
+		catch (IOException) {}
+		catch (System.UnauthorizedAccessException) {}
 	}
 }

@@ -128,6 +128,7 @@ namespace UnityEngine {
 	public static class Mathf {
 
 		public static float Min(float a, float b) { return a < b ? a : b; }
+		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
 		public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
 		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
@@ -164,7 +165,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public enum ScreenOrientation { Portrait, Landscape }
+	public enum ScreenOrientation { Portrait, Landscape, LandscapeRight }
 
 	public static class Screen {
 		// Set by the host.

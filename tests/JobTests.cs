@@ -268,6 +268,11 @@ public class JobTests {
 		Assert.Equal(camera.maxAngleX, camera.angleX);
 		Program.Drag(0, 5000);
 		Assert.Equal(camera.minAngleX, camera.angleX);
+		Screen.width = 1920;
+		Play(3);
+		camera = Find<ForCamera>();
+		Program.Drag(100, 0);
+		Assert.True(camera.angleY > 0);
 	}
 
 	[Fact]
