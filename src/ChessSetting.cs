@@ -33,8 +33,7 @@ public class ChessSetting : MonoBehaviour {
 			return PlayerPrefs.GetInt("Level",3);
 		}
 		set{
-			int level = Mathf.Clamp(value,1,4);
-			PlayerPrefs.SetInt("Level",level);
+			PlayerPrefs.SetInt("Level",Mathf.Clamp(value,1,4));
 		}
 	}
 	/// <summary>
@@ -46,8 +45,7 @@ public class ChessSetting : MonoBehaviour {
 			return (PlayerPrefs.GetInt("Intro",1)>0);
 		}
 		set{
-			int i = value?1:0;
-			PlayerPrefs.SetInt("Intro",i);
+			PlayerPrefs.SetInt("Intro",value?1:0);
 		}
 	}
 	/// <summary>
